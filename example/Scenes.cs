@@ -31,7 +31,7 @@ public static class Scenes
     static void Menu()
     {
         var data = Add<PlayerData>(Obj("PlayerData"));
-        Add<GameManager>(Obj("GameManager"));
+        var manager = Obj("GameManager");
         Add<TimeReward>(Obj("TimeReward"), ("refillInterval", 600));
         var ads = Add<AdsManager>(Obj("AdsManager"));
         var audio = Obj("AudioManager");
@@ -64,6 +64,7 @@ public static class Scenes
         }).ToArray();
         Obj("Music", page[1]).AddComponent<Slider>().onValueChanged.AddListener(options.ChangeMusic);
         Obj("Sfx", page[1]).AddComponent<Slider>().onValueChanged.AddListener(options.ChangeSFX);
+        Add<GameManager>(manager, ("options", options));
         Btn(page[1], "ResetData", data.DeleteData);
         Btn(page[1], "Back", Open(0));
 

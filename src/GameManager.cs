@@ -15,6 +15,7 @@ public class GameManager : MonoBehaviour
     #region Private Fields
 
     private UIManager ui_manager;
+    [SerializeField] private Options options;
 
     #endregion
 
@@ -49,6 +50,7 @@ public class GameManager : MonoBehaviour
         if (UIManager.instance != null) {
             ui_manager = UIManager.instance;
             ui_manager.Initialize();
+            options.Initialize();
         }
     }
 
