@@ -229,6 +229,5 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
     }
 }
