@@ -39,7 +39,7 @@ namespace UnityEngine
         {
             if (pendingScene != null)
                 LoadPending();
-            foreach (var m in Behaviours())
+            foreach (var m in Live<MonoBehaviour>())
                 if (!m.started && Alive(m)) {
                     m.started = true;
                     Send(m, "Start");
@@ -47,7 +47,7 @@ namespace UnityEngine
             Broadcast("FixedUpdate");
             Physics.Step();
             Broadcast("Update");
-            foreach (var m in Behaviours())
+            foreach (var m in Live<MonoBehaviour>())
                 if (m.started && Alive(m)) m.Resume();
             Broadcast("LateUpdate");
             foreach (var go in objects.Where(o => o.doomed).ToList())
@@ -93,24 +93,24 @@ namespace UnityEngine
             scenes[index].build();
             building = false;
             foreach (var go in objects.ToList())
-                if (go.activeInHierarchy && !go.doomed) Enable(go, true);
+                if (go.live) Enable(go, true);
             SceneManager.Changed(old, activeScene);
         }
 
-        private static List<MonoBehaviour> Behaviours()
+        /// <summary>The components of that kind on live objects, in creation order.</summary>
+        internal static List<T> Live<T>()
         {
-            return objects.Where(o => o.activeInHierarchy && !o.doomed)
-                .SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            return objects.Where(o => o.live).SelectMany(o => o.components.OfType<T>()).ToList();
         }
 
         private static bool Alive(MonoBehaviour m)
         {
-            return m.awoken && m.enabled && !m.gameObject.doomed && m.gameObject.activeInHierarchy;
+            return m.awoken && m.enabled && m.gameObject.live;
         }
 
         private static void Broadcast(string message)
         {
-            foreach (var m in Behaviours())
+            foreach (var m in Live<MonoBehaviour>())
                 if (m.started && Alive(m)) Send(m, message);
         }
 
@@ -216,14 +216,17 @@ namespace UnityEngine
         /// message.</summary>
         public static void Destroy(Object obj)
         {
-            GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
-            foreach (var o in go.Subtree()) o.doomed = true;
+            foreach (var o in Owner(obj).Subtree()) o.doomed = true;
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.Root().kept = true;
+            Owner(target).Root().kept = true;
+        }
+
+        private static GameObject Owner(Object obj)
+        {
+            return obj as GameObject ?? ((Component)obj).gameObject;
         }
 
         /// <summary>Copies the object, its components' fields and its children; the copy wakes at
@@ -266,11 +269,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var go in Engine.objects)
-                if (go.activeInHierarchy && !go.doomed)
-                    foreach (var c in go.components)
-                        if (c is T found) return found;
-            return null;
+            return Engine.Live<T>().FirstOrDefault();
         }
     }
 
@@ -288,6 +287,9 @@ namespace UnityEngine
         {
             get { return activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); }
         }
+
+        /// <summary>Active, not given to Destroy and not yet gone: it gets updates and messages.</summary>
+        internal bool live { get { return activeInHierarchy && !doomed && !destroyed; } }
 
         /// <summary>A new object goes into the active scene.</summary>
         public GameObject(string name)
@@ -329,7 +331,7 @@ namespace UnityEngine
         /// <summary>The first active object of that name.</summary>
         public static GameObject Find(string name)
         {
-            return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy && !o.doomed);
+            return Engine.objects.FirstOrDefault(o => o.name == name && o.live);
         }
 
         internal GameObject Root()

@@ -77,7 +77,7 @@ namespace UnityEngine
             hit = default;
             Vector3 dir = direction.normalized;
             float best = float.PositiveInfinity;
-            foreach (var box in Boxes().Where(b => !b.isTrigger)) {
+            foreach (var box in Engine.Live<BoxCollider>().Where(b => !b.isTrigger)) {
                 Quaternion rot = box.transform.rotation, inv = Quaternion.Inverse(rot);
                 Vector3 o = inv * (origin - box.transform.position), d = inv * dir, h = box.HalfSize;
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
@@ -109,12 +109,12 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            foreach (var body in Engine.objects.Where(Live).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
+            foreach (var body in Engine.Live<Rigidbody>())
                 if (!body.isKinematic) {
                     body.velocity -= body.velocity * (body.drag * Time.deltaTime);
                     body.transform.position += body.velocity * Time.deltaTime;
                 }
-            List<BoxCollider> boxes = Boxes();
+            List<BoxCollider> boxes = Engine.Live<BoxCollider>();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++) {
@@ -125,7 +125,7 @@ namespace UnityEngine
                 }
             foreach (var pair in now)
                 Tell(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
-            foreach (var pair in touching.Where(p => !now.Contains(p) && Live(p.Item1.gameObject) && Live(p.Item2.gameObject)))
+            foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1.gameObject.live && p.Item2.gameObject.live))
                 Tell(pair, "OnTriggerExit");
             touching = now;
         }
@@ -133,16 +133,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             touching.Clear();
-        }
-
-        private static bool Live(GameObject go)
-        {
-            return go.activeInHierarchy && !go.doomed && !go.destroyed;
-        }
-
-        private static List<BoxCollider> Boxes()
-        {
-            return Engine.objects.Where(Live).SelectMany(o => o.components.OfType<BoxCollider>()).ToList();
         }
 
         private static bool Touch(BoxCollider a, BoxCollider b)
