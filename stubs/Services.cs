@@ -28,9 +28,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in one file in persistentDataPath, so the values last across runs.</summary>
+    /// <summary>Kept in one file in persistentDataPath, so the values last across runs; read once per
+    /// folder and held in memory.</summary>
     public static class PlayerPrefs
     {
+        private static string loadedPath;
+        private static Dictionary<string, string> prefs;
+
         private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -50,16 +54,19 @@ namespace UnityEngine
 
         public static void SetString(string key, string value)
         {
-            Dictionary<string, string> prefs = Load();
-            prefs[key] = value;
+            Load()[key] = value;
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(prefs));
         }
 
         private static Dictionary<string, string> Load()
         {
-            return File.Exists(FilePath)
-                ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
-                : new Dictionary<string, string>();
+            if (loadedPath != FilePath) {
+                loadedPath = FilePath;
+                prefs = File.Exists(FilePath)
+                    ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
+                    : new Dictionary<string, string>();
+            }
+            return prefs;
         }
     }
 
