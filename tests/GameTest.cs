@@ -50,6 +50,11 @@ public abstract class GameTest : IDisposable
         return GameObject.Find(name).transform;
     }
 
+    protected static T FindObject<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
     protected static void Place(string name, float x, float y, float z)
     {
         Find(name).position = new Vector3(x, y, z);

@@ -263,9 +263,4 @@ public class JobTests : GameTest
         Run("click Pause", "click Exit", "wait 127");
         Assert.EndsWith("music MainMenu 1.00", Status.Split('\n')[0]);
     }
-
-    static T FindObject<T>() where T : UnityEngine.Object
-    {
-        return UnityEngine.Object.FindObjectOfType<T>();
-    }
 }

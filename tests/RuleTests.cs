@@ -45,7 +45,7 @@ public class RuleTests : GameTest
     {
         Data.AddCoins(21);
         Run("click Store");
-        var shop = UnityEngine.Object.FindObjectOfType<InGameShop>();
+        var shop = FindObject<InGameShop>();
         shop.buyKeySlot(3);
         Assert.Contains("page 5 NoCoins", Status);
         Assert.Contains("keys 3/3 coins 25", Status);
