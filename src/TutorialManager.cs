@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Shows one hint panel at a time; each handler hides its panel, shows the next one and
-/// unsubscribes itself so the chain advances only once.
+/// Shows one hint panel at a time; each handler, once its panel is shown, hides it, shows the next
+/// one and unsubscribes itself so the chain advances only once.
 /// </summary>
 public class TutorialManager : MonoBehaviour {
     public GameObject moveHelp;
@@ -41,6 +41,9 @@ public class TutorialManager : MonoBehaviour {
     }
 
     private void DisableMoveHelp () {
+        if (!moveHelp.activeSelf) {
+            return;
+        }
         moveHelp.SetActive(false);
         PlayerController.OnMove -= DisableMoveHelp;
     }
@@ -75,7 +78,7 @@ public class TutorialManager : MonoBehaviour {
 
     private void DisableRotateHelp () {
         string scene = SceneManager.GetActiveScene().name;
-        if (scene == "1") {
+        if (scene == "1" || !rotateHelp.activeSelf) {
             return;
         }
         rotateHelp.SetActive(false);
@@ -85,7 +88,7 @@ public class TutorialManager : MonoBehaviour {
 
     private void DisableTriggerHelp () {
         string scene = SceneManager.GetActiveScene().name;
-        if (scene == "1") {
+        if (scene == "1" || !triggerHelp.activeSelf) {
             return;
         }
         triggerHelp.SetActive(false);

@@ -233,12 +233,17 @@ public class JobTests : GameTest
     {
         Data.levelsCompleted = 1;
         EnterLevel(1);
-        Run("wait 125");
+        Run("axis Vertical 1", "wait 1", "axis Vertical 0", "wait 125");
         Assert.Contains("MoveHelp", Status);
         Run("axis Vertical 1", "wait 1", "axis Vertical 0");
         Assert.DoesNotContain("MoveHelp", Status);
         Run("click Pause", "click Exit", "wait 62", "click Level2", "wait 62");
+        Run("hold right", "wait 2", "release right");
+        Find("Player").rotation = Quaternion.identity;
+        Place("Mirror", -0.7f, 1f, 4f);
+        Run("wait 2");
         Assert.EndsWith("shown: Controls, MirrorHelp", Status);
+        Place("Mirror", 0f, 1f, 0f);
         Place("Player", 0f, 1f, -1f);
         Run("wait 1");
         Assert.Contains("PickupHelp", Status);
