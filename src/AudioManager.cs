@@ -46,20 +46,23 @@ public class AudioManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Any scene with build index above 0 counts as a level and index 0 as the menu. The menu
-    /// branch fades out the ambient track picked on the last level entry, or index 0 if none was
-    /// picked yet.
+    /// Any scene with build index above 0 counts as a level and index 0 as the menu. Both branches
+    /// fade out the ambient track picked on the last level entry, or index 0 if none was picked
+    /// yet; a level keeps it when it picks the same one.
     /// </summary>
     void OnSceneChange(Scene current, Scene next)
     {
         if (next.buildIndex > 0)
         {
+            int lastAudioIndex = randomAudioIndex;
             randomAudioIndex = Random.Range(0, gamePlayAmbient.Length);
             print(randomAudioIndex);
             // Running fades stop first so an old fade can't fight the new ones over the same
             // volume.
             StopAllCoroutines();
             StartCoroutine(FadeOUT(mainMenu));
+            if (lastAudioIndex != randomAudioIndex)
+                StartCoroutine(FadeOUT(gamePlayAmbient[lastAudioIndex]));
             StartCoroutine(FadeIN(gamePlayAmbient[randomAudioIndex]));
         }
         else

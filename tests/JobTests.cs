@@ -265,6 +265,10 @@ public class JobTests : GameTest
         EnterLevel(1);
         Run("wait 65");
         Assert.Matches("music Ambient[12] 1.00$", Status.Split('\n')[0]);
+        for (int restart = 0; restart < 8; restart++) {
+            Run("click Pause", "click Restart", "wait 65");
+            Assert.Matches("music Ambient[12] 1.00$", Status.Split('\n')[0]);
+        }
         Run("click Pause", "click Exit", "wait 127");
         Assert.EndsWith("music MainMenu 1.00", Status.Split('\n')[0]);
     }
