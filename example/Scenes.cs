@@ -147,7 +147,7 @@ public static class Scenes
         var laser = Obj("Laser", position: new Vector3(-6f, 1f, 4f));
         laser.transform.rotation = Quaternion.AngleAxis(90f, Vector3.up);
         Add<LineRenderer>(laser);
-        Add<Laser>(laser, ("laserPointerPrefab", pointer));
+        Add<Laser>(laser, ("laserPointerPrefab", pointer), ("mask", (LayerMask)1)); // the Default layer alone
 
         var mirror = Obj("Mirror", position: new Vector3(0f, 1f, 0f));
         mirror.tag = "Mirror";

@@ -58,7 +58,7 @@ public class Laser : MonoBehaviour
            RaycastHit hit;
 
            // On a miss hit stays default, so hit.collider is null and the else branch runs.
-           Physics.Raycast(position, direction, out hit);
+           Physics.Raycast(position, direction, out hit, Mathf.Infinity, mask);
 
            if (hit.collider) {
 

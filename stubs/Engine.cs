@@ -246,7 +246,7 @@ namespace UnityEngine
 
         private static GameObject Copy(GameObject source, Transform parent)
         {
-            var go = new GameObject(source.name + "(Clone)") { tag = source.tag };
+            var go = new GameObject(source.name + "(Clone)") { tag = source.tag, layer = source.layer };
             go.transform.position = source.transform.position;
             go.transform.rotation = source.transform.rotation;
             go.transform.localScale = source.transform.localScale;
@@ -280,6 +280,7 @@ namespace UnityEngine
         internal bool kept;
 
         public string tag { get; set; } = "Untagged";
+        public int layer;
         public bool activeSelf { get; internal set; } = true;
         public Transform transform { get; }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's vector and rotation types (UnityEngine.Vector2, Vector3, Quaternion):
+// Stand-in for the Unity engine's vector and rotation types (UnityEngine.Vector2, Vector3, Quaternion, Mathf):
 // the operators and statics that the game's scripts call, in Unity's left-handed axes (y up, z forward).
 using System;
 
@@ -194,5 +194,10 @@ namespace UnityEngine
             s = (float)Math.Sqrt(1f + f.z - r.x - u.y) * 2f;
             return new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, s / 4f, (r.y - u.x) / s);
         }
+    }
+
+    public static class Mathf
+    {
+        public const float Infinity = float.PositiveInfinity;
     }
 }

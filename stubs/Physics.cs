@@ -69,15 +69,15 @@ namespace UnityEngine
         private static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
 
         /// <summary>
-        /// The nearest non-trigger box of an active object along the ray. A ray that starts inside or
-        /// on a box does not hit that box.
+        /// The nearest non-trigger box of an active object on a layer in layerMask, within maxDistance
+        /// along the ray. A ray that starts inside or on a box does not hit that box.
         /// </summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
             hit = default;
             Vector3 dir = direction.normalized;
-            float best = float.PositiveInfinity;
-            foreach (var box in Engine.Live<BoxCollider>().Where(b => !b.isTrigger)) {
+            float best = maxDistance;
+            foreach (var box in Engine.Live<BoxCollider>().Where(b => !b.isTrigger && (layerMask & 1 << b.gameObject.layer) != 0)) {
                 Quaternion rot = box.transform.rotation, inv = Quaternion.Inverse(rot);
                 Vector3 o = inv * (origin - box.transform.position), d = inv * dir, h = box.HalfSize;
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;

@@ -234,7 +234,12 @@ namespace UnityEngine
         public float alpha = 1f;
     }
 
+    /// <summary>One bit a layer.</summary>
     public struct LayerMask
     {
+        private int mask;
+
+        public static implicit operator int(LayerMask layerMask) { return layerMask.mask; }
+        public static implicit operator LayerMask(int mask) { return new LayerMask { mask = mask }; }
     }
 }

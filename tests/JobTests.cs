@@ -181,6 +181,9 @@ public class JobTests : GameTest
     public void Beam_BouncesOntoSwitch_OpensDoorClosesGate_UndoesWhenLeft_SensorHoldsDoor()
     {
         EnterLevel(1);
+        var glass = new GameObject("Glass") { layer = 8 };
+        glass.AddComponent<BoxCollider>();
+        glass.transform.position = new Vector3(-3f, 1f, 4f);
         Run("wait 30");
         Assert.Contains("beam 2 points, end (194.00, 1.00, 4.00) | Door 3.00 Gate 0.90 | light off", Status);
         Transform mirror = Find("Mirror");
