@@ -19,23 +19,23 @@ public class UIManager : MonoBehaviour {
     }
 
     private void Start () {
-        bool isRatedL = false;
-        bool isRatedD = false;
+        bool isDeclined = false;
+        bool isRated = false;
         // "rated" set to 1 or 2 means the player has already answered the rating prompt.
         int rated = PlayerPrefs.GetInt("rated", 0);
         if (rated == 1) {
-            isRatedL = false;
-            isRatedD = true;
+            isDeclined = false;
+            isRated = true;
         }else if (rated == 2) {
-            isRatedD = false;
-            isRatedL = true;
+            isRated = false;
+            isDeclined = true;
         }else {
-            isRatedL = false;
-            isRatedD = false;
+            isDeclined = false;
+            isRated = false;
         }
 
         if (returning) {
-            if (!isRatedL && !isRatedD) {
+            if (!isDeclined && !isRated) {
                 // After completing level 4, 7, 11 or 14, an unrated player sees canvas 7 first;
                 // returning is left true, so the check runs again on the next load.
                 if (PlayerData.instance.levelsCompleted == 4 ||
