@@ -20,8 +20,7 @@ public class CamFollow : MonoBehaviour
         Vector3 pos = target.position + offset;
         // The fixed factor isn't time-scaled: each frame closes 12.5% of the remaining gap, so
         // higher frame rates catch up sooner.
-        Vector3 smoothPos = Vector3.Lerp(transform.position, pos, smoothness);
-        transform.position = smoothPos;
+        transform.position = Vector3.Lerp(transform.position, pos, smoothness);
     }
 
     public void SetTarget(Transform targetToFollow)

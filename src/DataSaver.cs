@@ -10,8 +10,7 @@ public class DataSaver
 
     public static string GetSaveFileName()
     {
-        string path = Path.Combine(Application.persistentDataPath, saveFile);
-        return path;
+        return Path.Combine(Application.persistentDataPath, saveFile);
     }
     
     public void SaveData(GameData data)

@@ -94,7 +94,6 @@ public class InGameShop : MonoBehaviour {
     /// </summary>
     public void fillKeys()
     {
-        int change = PlayerData.instance.keySlots;
-        PlayerData.instance.AddKeys(change);
+        PlayerData.instance.AddKeys(PlayerData.instance.keySlots);
     }
 }

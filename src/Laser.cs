@@ -62,11 +62,10 @@ public class Laser : MonoBehaviour
 
            if (hit.collider) {
 
-               var hitCollider = hit.collider;
                laserCount++;
                lineRenderer.positionCount = laserCount;
 
-                if (hitCollider.tag == "Mirror") {
+                if (hit.collider.tag == "Mirror") {
 
                     reflectTimes++;
                     

@@ -105,11 +105,9 @@ public class PlayerController : MonoBehaviour
         if (rotationInput != Vector2.zero) {
             // Only the stick's vertical axis turns the player. Stick turning takes priority over
             // facing the movement direction.
-            var rot = rotationInput.y;
-
             print(rotationInput.y);
 
-            transform.RotateAroundLocal(Vector3.up, rot * rotationSpeed);
+            transform.RotateAroundLocal(Vector3.up, rotationInput.y * rotationSpeed);
        }
 
        // Turn player towards movement direction if not holding a mirror
